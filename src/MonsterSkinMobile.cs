@@ -1,0 +1,51 @@
+using UnityEngine;
+using DG.Tweening;
+
+public class MonsterSkinMobile : MonoBehaviour
+{
+	public SkinnedMeshRenderer bodyRenderer;
+
+
+
+	public Material innerMaterial;
+	public Material skinMaterial;
+
+	// Use this for initialization
+	void Start ()
+	{
+		// Subscribed in Start, which runs once, so the handler is added only one time per
+		// component.
+		GetComponent<MonsterBrain>().OnDeath += AnimateDeath;
+	}
+
+	void OnEnable()
+	{
+		Init();
+	}
+
+	void Init()
+	{
+		bodyRenderer.material = skinMaterial;
+
+	}
+
+
+
+
+	public void AnimateDeath()
+	{
+
+		// Assigning .material makes a per-renderer instance, so changing the cutoff does not touch
+		// other monsters sharing the asset.
+		bodyRenderer.material = innerMaterial;
+
+		bodyRenderer.material.DOFloat(0, "_Cutoff", 0);
+		bodyRenderer.material.DOFloat(1f, "_Cutoff", 2).SetDelay(0).SetEase(Ease.Linear);
+	}
+
+
+	// Update is called once per frame
+	void Update () {
+
+	}
+}

@@ -1,0 +1,72 @@
+using UnityEngine;
+
+/// <summary>
+/// Renders an exit-portal camera into a square texture and projects it from the eye position.
+/// </summary>
+public class Portal : MonoBehaviour {
+	
+	public enum Eye
+	{
+		LEFT,
+		RIGHT
+	}
+	
+	public Portal.Eye eye;
+	
+	public Portal exitPortal;
+	
+	public Transform camerarig;
+	public Transform projector;
+	
+	public Transform screen;
+	
+	Camera _camera;
+	Projector _projector;
+	
+	RenderTexture texture;
+	
+	Vector3 eyePos;
+	
+	Vector3 playerOffset;
+	Quaternion playerAngle;
+	
+	void Start () {
+		_camera = camerarig.gameObject.GetComponent<Camera>();
+		_projector = projector.gameObject.GetComponent<Projector>();
+		var minDim = Mathf.Min(Screen.width, Screen.height);
+		// The texture is square, with its side equal to the smaller screen dimension, and has a
+		// 24-bit depth buffer.
+		texture = new RenderTexture((int)minDim, (int)minDim, 24);
+		_camera.targetTexture = texture;
+		
+		_projector.material.SetTexture("_ShadowTex", texture);
+		
+		// The eye position is read once at start from eye 0 of the SteamVR rig. It is an offset
+		// and does not follow the head.
+		eyePos = SteamVR.instance.eyes[0].pos;
+	}
+	
+	void Update () {
+		_camera.targetTexture = texture;
+		_camera.fieldOfView = Camera.main.fieldOfView;
+		
+		playerOffset = screen.position-eyePos;
+		
+		Debug.Log("eye pos: "+eyePos);
+		
+		playerAngle = Quaternion.LookRotation( playerOffset );
+		// The pitch is taken from the main camera. Yaw and roll come from the direction from the
+		// eye to the screen.
+		playerAngle = Quaternion.Euler(Camera.main.transform.rotation.eulerAngles.x, playerAngle.eulerAngles.y, playerAngle.eulerAngles.z);
+		
+		camerarig.position = exitPortal.transform.position-playerOffset;
+		camerarig.rotation = playerAngle;
+		
+		var dist = Vector3.Distance( camerarig.position, exitPortal.transform.position );
+		
+		var pos = screen.position-playerOffset;
+		pos.y = eyePos.y;
+		projector.position = eyePos;
+		projector.rotation = playerAngle;
+	}
+}
