@@ -36,7 +36,7 @@ public class BlackBoxScreen : MonoBehaviour
 
 	void Update()
 	{
-		if (LevelController.instance.GetRigState() == RigState.READY)
+		if (LevelController.instance.GetRigState() == LevelController.RigState.BLACKBOX)
 		{
 			if (_allowTap)
 			{

@@ -42,9 +42,9 @@ public class Gun : MonoBehaviour {
         bool fired = false;
         bool releasedFire = false;
         bool isFiring = false;
-        // Controller input is read only in LIVE playback with an active tracked object; Space
+        // Controller input is read only in VR playback with an active tracked object; Space
         // works in all modes.
-        if (trackedObj != null && trackedObj.gameObject.activeSelf && MainController.instance.playbackType == MainController.PlaybackType.LIVE) {
+        if (trackedObj != null && trackedObj.gameObject.activeSelf && MainController.instance.playbackType == MainController.PlayBackType.VR) {
             var device = SteamVR_Controller.Input((int)trackedObj.index);
 
             if (device.GetTouchDown(SteamVR_Controller.ButtonMask.Trigger)) {
@@ -97,13 +97,14 @@ public class Gun : MonoBehaviour {
         audioSource.Play();
 
         GameObject _bullet = Instantiate(bullet, tip.transform.position, tip.transform.rotation) as GameObject;
-        // OnGunFired must have a subscriber, as it is called without a null check.
-        OnGunFired(_bullet.GetComponent<Bullet>());
+        if (OnGunFired != null) {
+            OnGunFired(_bullet.GetComponent<Bullet>());
+        }
 
         gunAnimation.Fire();
         DOTween.To(() => charged, x => charged = x, 1.0f, rechargeTime);
 
-        if (trackedObj != null && MainController.instance.playbackType == MainController.PlaybackType.LIVE) {
+        if (trackedObj != null && MainController.instance.playbackType == MainController.PlayBackType.VR) {
             vibrateTime = 0.0f;
             // Pulse strength falls from 800 to 10 over rechargeTime while it vibrates for 1 s.
             hapticPulseStr = 800;

@@ -107,9 +107,8 @@ public class Holster : MonoBehaviour {
             plasmaBallOne.DOScale(Vector3.zero, 1.0f);
             plasmaBallTwo.DOScale(Vector3.zero, 1.0f);
 
-            // Only at level index 3 do listeners get told about the draw. OnGunsOut is called
-            // without a null check, so something must have subscribed by then.
-            if (LevelController.instance.GetCurrentLevelIndex() == 3){
+            // Only at level index 3 do listeners get told about the draw.
+            if (LevelController.instance.GetCurrentLevelIndex() == 3 && OnGunsOut != null){
                 OnGunsOut();
             }
 

@@ -29,7 +29,7 @@ public class MenuItemClick : MonoBehaviour
 	/// </summary>
 	void Update()
 	{
-		if (LevelController.instance.GetRigState() != LevelController.RigState.STARTED){return;}
+		if (LevelController.instance.GetRigState() != LevelController.RigState.BLACKBOX){return;}
         if (_allowTap)
         {
              if(controller1 != null && controller1.gameObject.activeSelf){

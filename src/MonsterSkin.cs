@@ -18,6 +18,8 @@ public class MonsterSkin : MonoBehaviour
 	// Use this for initialization
 	void Start ()
 	{
+		MonsterBrain brain = GetComponent<MonsterBrain>();
+		brain.OnDeath += () => AnimateDeath(brain.dieTime);
 	}
 
 	void OnEnable()

@@ -11,9 +11,10 @@ public class ObjectPool : MonoBehaviour
 	public bool willGrow = true;
 	List<GameObject> pooledObjects;
 	
-	void Start()
+	// Filled on Awake, before any Start can clean up or spawn from the pool.
+	void Awake()
 	{
-		
+		Occupy();
 	}
 	
 	/// <summary>

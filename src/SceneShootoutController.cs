@@ -20,13 +20,20 @@ public class SceneShootoutController : MonoBehaviour, ISceneController
 	public float attackSpawnDelay = 3f;
 	public bool playerSpotted;
 	private bool isPlaying;
+	public Holster holster;
 
 	void Start()
 	{
 		// The clip set on the source in the editor becomes the calm track, captured before Play
 		// swaps in the shootout music.
 		calmMusic = music.clip;
+		holster.OnGunsOut += OnGunsOut;
 		Init ();
+	}
+
+	// Drawing the guns starts the spawn loop after firstMonsterDelay.
+	void OnGunsOut() {
+		DOVirtual.DelayedCall (firstMonsterDelay, Spawn).SetId("spawn");
 	}
 
 	public void Init() {

@@ -51,8 +51,8 @@ public class handScript : MonoBehaviour
 		bool stateDown = false;
 		bool stateHold = false;
 
-		// Input is read only for the Vive playback type and an active tracked object.
-		if( trackedObj != null && trackedObj.gameObject.active && MainController.instance.playbackType == MainController.eSupportedPlaybacks.Vive )
+		// Input is read only for the VR playback type and an active tracked object.
+		if( trackedObj != null && trackedObj.gameObject.active && MainController.instance.playbackType == MainController.PlayBackType.VR )
 		{
 			var device = SteamVR_Controller.Input( ( int )trackedObj.index );
 			if( device.GetTouchDown( SteamVR_Controller.ButtonMask.Trigger ) )
