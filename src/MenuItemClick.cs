@@ -82,7 +82,10 @@ public class MenuItemClick : MonoBehaviour
 		reloadScene = r;
 		currentGroup = newGroup;
 		_tapped = false;
+		// A new group drops what the previous one still had pending or allowed.
+		CancelInvoke();
 		_allowTap = false;
+		_allowSpeedTap = false;
 		if(d > 0)
 		{
 			Invoke("AllowTap", delayAllowTap);
