@@ -109,7 +109,6 @@ namespace UnityEngine
 		public void SetFloat(string name, float value) => floats[name] = value;
 		public Texture GetTexture(string name) => textures.TryGetValue(name, out var t) ? t : null;
 		public void SetTexture(string name, Texture value) => textures[name] = value;
-		public bool HasProperty(string name) => colors.ContainsKey(name) || floats.ContainsKey(name) || textures.ContainsKey(name);
 	}
 
 	// Reading material(s) gives this renderer its own copies first, as in the engine.

@@ -136,7 +136,6 @@ namespace UnityEngine
 			get => _enabled;
 			set { if (_enabled != value) { _enabled = value; EngineHost.Sync(this); } }
 		}
-		public bool isActiveAndEnabled => onEnabled;
 	}
 
 	public class MonoBehaviour : Behaviour

@@ -52,8 +52,6 @@ namespace UnityEngine
 		}
 		internal Transform Root() => par == null ? this : par.Root();
 
-		public int childCount => children.Count;
-		public Transform GetChild(int index) => children[index];
 		public Transform Find(string name)
 		{
 			Transform t = this;
@@ -82,7 +80,6 @@ namespace UnityEngine
 			Vector3 r = lr * Vector3.Scale(ls, v);
 			return par == null ? r : par.TransformVector(r);
 		}
-		public Vector3 TransformDirection(Vector3 d) => rotation * d;
 
 		public void LookAt(Transform target) => LookAt(target.position, Vector3.up);
 		public void LookAt(Vector3 worldPosition) => LookAt(worldPosition, Vector3.up);
