@@ -51,9 +51,10 @@ public class FacePunch : MonoBehaviour {
 
     public void ResetBloom(float duration = 0) {
         // Tweens are killed by id first so a new target never races an older bloom tween on the
-        // same property.
-        DOTween.Kill("bloomIntensity");
-        DOTween.Kill("bloomThreshold");
+        // same property; they are completed, so a glow set in the same frame (SceneStartController's
+        // Init before Play) is where the reset starts from.
+        DOTween.Kill("bloomIntensity", true);
+        DOTween.Kill("bloomThreshold", true);
         // With the default duration 0 the values snap back to the starting ones.
         DOTween.To(() => bloom.bloomIntensity, x => bloom.bloomIntensity = x, _bloomIntensity, duration).SetEase(Ease.Linear).SetId("bloomIntensity");
         DOTween.To(() => bloom.bloomThreshold, x => bloom.bloomThreshold = x, _bloomThreshold, duration).SetEase(Ease.Linear).SetId("bloomThreshold");

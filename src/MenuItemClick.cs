@@ -108,8 +108,9 @@ public class MenuItemClick : MonoBehaviour
 	void PlayerPulledTrigger(SteamVR_TrackedObject obj)
 	{
 		bool hideMenu = true;
-		// Both flags are cleared first so the same pull cannot be taken twice before InitGroup
-		// runs again.
+		// Both flags are cleared first, and their pending calls dropped, so the same pull cannot be
+		// taken twice before InitGroup runs again.
+		CancelInvoke();
 		_allowTap = false;
 		_allowSpeedTap = false;
 		

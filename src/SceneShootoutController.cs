@@ -31,9 +31,10 @@ public class SceneShootoutController : MonoBehaviour, ISceneController
 		Init ();
 	}
 
-	// Drawing the guns starts the spawn loop after firstMonsterDelay.
+	// Drawing the guns while the round plays starts the spawn loop after firstMonsterDelay.
 	void OnGunsOut() {
-		DOVirtual.DelayedCall (firstMonsterDelay, Spawn).SetId("spawn");
+		if (isPlaying)
+			DOVirtual.DelayedCall (firstMonsterDelay, Spawn).SetId("spawn");
 	}
 
 	public void Init() {
