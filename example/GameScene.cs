@@ -247,7 +247,8 @@ public static class GameScene
 		var mobileMonster = MakeMonster(true);
 		var shootoutController = Add<SceneShootoutController>(shootout);
 		shootoutController.music = Audio(Make("shootoutMusic", shootout.transform));
-		shootoutController.shootoutMusic = clip;
+		shootoutController.music.clip = AudioClip.Create("calm", 22050, 1, 44100, false);
+		shootoutController.shootoutMusic = AudioClip.Create("shootout", 22050, 1, 44100, false);
 		shootoutController.dorito = shootout.transform.Find("dorito3").GetComponent<DoritoSpawner>();
 		shootoutController.levelController = levels;
 		shootoutController.holster = holster;
@@ -281,10 +282,10 @@ public static class GameScene
 		endController.endPlatform = Add<ElevatorScript>(Make("platform5", end.transform));
 
 		levels.blackBox = MakeBlackBox(levelControl.transform, hands);
-		// The level control stays off: MainController turns it on for VR.
+		// The level control and the VR rig stay off: MainController turns on what the playback needs.
 		foreach (var root in roots)
 		{
-			root.SetActive(root != levelControl);
+			root.SetActive(root != levelControl && root != rig);
 		}
 	}
 
