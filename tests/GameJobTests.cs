@@ -80,7 +80,8 @@ public class GameJobTests
 		Play.Do("wait 1");
 		Assert.Equal("2", Play.Text("countdown"));
 		Assert.False(Shown("menuStart"));
-		Play.Do("wait 5.5");
+		// Pulls during the countdown are no taps: it runs on.
+		Play.Do("wait 1", "trigger", "wait 1.2", "trigger", "wait 3.3");
 		Assert.Equal(LevelController.RigState.WORLD, Play.Levels.GetRigState());
 		Assert.Equal(0, Play.Levels.GetCurrentLevelIndex());
 		Assert.Equal(Play.Find("start").transform.position, Rig.position);
@@ -222,6 +223,7 @@ public class GameJobTests
 	public void J12_ShootoutSpawnsOnceGunsAreDrawnForOneRound()
 	{
 		Play.ToLevel(3);
+		Assert.Equal("shootout", Play.Get<AudioSource>("shootoutMusic").clip.name);
 		Play.Do("touch Holster", "wait 2.8");
 		Assert.Equal(0, Active("MonsterMobile(Clone)"));
 		Play.Do("wait 0.5");
@@ -258,6 +260,7 @@ public class GameJobTests
 	public void J14_HazardsKnockDownOnlyWhilePlaying()
 	{
 		Play.IntoFirstLevel();
+		Assert.InRange(Play.Get<Bloom>("eye").bloomIntensity, 15f, 20f);
 		Play.Do("walk pendulum1", "wait 0.1");
 		Assert.False(KnockedDown);
 		Play.Do("walk dorito0", "wait 0.1", "walk dorito1", "wait 0.1", "walk wall", "wait 0.1");

@@ -210,4 +210,15 @@ public class RuleTests
 		Assert.Same(route.transform.Find("w0"), waypoints.GetIndexed(1));
 		Assert.Empty(EngineHost.loggedErrors);
 	}
+
+	[Fact]
+	public void ShootoutSpawnsOnlyWhileItsRoundPlays()
+	{
+		Play.ToLevel(3);
+		Play.Do("touch Holster", "walk spot3", "wait 12");
+		Assert.Equal(LevelController.RigState.BLACKBOX, Play.Levels.GetRigState());
+		// The hand still rests in the holster, so the guns are drawn again after the round stopped.
+		Play.Do("wait 10");
+		Assert.Empty(Object.FindObjectsOfType<MonsterBrain>());
+	}
 }
