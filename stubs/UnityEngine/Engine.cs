@@ -293,7 +293,7 @@ namespace UnityEngine
 		static readonly Dictionary<string, int> ints = new Dictionary<string, int>();
 		public static int GetInt(string key, int defaultValue = 0) => ints.TryGetValue(key, out int v) ? v : defaultValue;
 		public static void SetInt(string key, int value) => ints[key] = value;
-		public static void DeleteAll() => ints.Clear();
+		internal static void DeleteAll() => ints.Clear();
 	}
 
 	public static class Screen
