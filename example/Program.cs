@@ -72,7 +72,7 @@ public static class Program
 	}
 
 	/// <summary>The active object of that name, else an inactive one.</summary>
-	static Transform Find(string name)
+	public static Transform Find(string name)
 	{
 		Transform found = null;
 		foreach (var t in UnityEngine.Object.FindObjectsOfType<Transform>(true))

@@ -61,15 +61,11 @@ static class Play
 		get { return LevelController.instance; }
 	}
 
-	/// <summary>The scene object of that name, active ones first.</summary>
+	/// <summary>The scene object of that name, active ones first, as the start's commands find it.</summary>
 	public static GameObject Find(string name)
 	{
-		GameObject found = null;
-		foreach (var t in UnityEngine.Object.FindObjectsOfType<Transform>(true))
-		{
-			if (t.name == name && (found == null || t.gameObject.activeInHierarchy)) found = t.gameObject;
-		}
-		return found;
+		var found = Program.Find(name);
+		return found == null ? null : found.gameObject;
 	}
 
 	public static T Get<T>(string name) where T : Component
