@@ -145,7 +145,7 @@ public class GameJobTests
 		Play.Do("touch Key_A", "wait 0.1", "trigger", "wait 0.1", "touch Key_B", "wait 0.1", "trigger", "wait 0.1");
 		Assert.Equal("AB_", Play.Text("keyboardName"));
 		Play.Do("touch Key_ENTER", "wait 0.1", "trigger", "wait 0.1");
-		var file = File.ReadAllLines(Application.persistentDataPath + "/EltedexVRBattleHighscores.txt");
+		var file = File.ReadAllLines(Directory.GetFiles(Application.persistentDataPath).Single());
 		Assert.Equal("0000000250 AB", file[0]);
 		Assert.Equal("0000000000 EMPTY_", file[1]);
 		Play.Do("wait 3.5", "trigger", "wait 0.5");

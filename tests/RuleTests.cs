@@ -8,9 +8,10 @@ using Xunit;
 /// </summary>
 public class RuleTests
 {
+	/// <summary>The top-ten table: the only file in the test's high-score folder.</summary>
 	static string ScoreFile
 	{
-		get { return Path.Combine(Application.persistentDataPath, "EltedexVRBattleHighscores.txt"); }
+		get { return Directory.GetFiles(Application.persistentDataPath).Single(); }
 	}
 
 	static string[] Rows(params string[] top)
