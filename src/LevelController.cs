@@ -209,8 +209,8 @@ public class LevelController : MonoBehaviour  {
         {
             onPlayStateChanged("init");
         }
-        // The camera rig is reset to the level origin so each level starts from the same pose.
-        MainController.instance.GetActiveCameraRig().transform.localPosition = Vector3.zero;
+        // The camera rig is placed at the level point so each level starts from the same pose.
+        MainController.instance.GetActiveCameraRig().transform.position = levelPoints[index].transform.position;
         MainController.instance.GetActiveCameraRig().transform.localRotation = Quaternion.identity;
     }
 

@@ -13,20 +13,23 @@ public class MenuScoreText : MonoBehaviour
 	
 	public void SetScore(int score)
 	{
+		// A running count would overwrite the score set here.
+		this.DOKill();
 		_score = score;
 		DrawScore( _score );
 	}
 	
 	/// <summary>
 	/// The tween starts from the last score set. Sound and count both wait the same delay. _score
-	/// is updated at once, so another call starts from the new target.
+	/// is updated at once, so another call starts from the new target and ends the earlier count.
 	/// </summary>
 	public void AnimateTo(int score, float delay = 0, float duration = 1)
 	{
+		this.DOKill();
 		Invoke("PlaySound", delay);
 		_animatedScore = _score;
 		_score = score;
-		DOTween.To( ()=> _animatedScore, x=> _animatedScore = x, _score, duration ).SetEase(Ease.Linear).SetId("scoreTween").OnUpdate(UpdateScoreTween).SetDelay(delay);
+		DOTween.To( ()=> _animatedScore, x=> _animatedScore = x, _score, duration ).SetEase(Ease.Linear).SetId("scoreTween").SetTarget(this).OnUpdate(UpdateScoreTween).SetDelay(delay);
 	}
 	
 	void PlaySound()

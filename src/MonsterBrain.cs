@@ -254,7 +254,7 @@ public class MonsterBrain : MonoBehaviour
                 if (Random.value < 0.4f)
                 {
                     //Play spot sound
-                    audioSource.clip = spotClips[(int)Mathf.Floor(Random.value*spotClips.Length)];
+                    audioSource.clip = spotClips[Random.Range(0, spotClips.Length)];
                     audioSource.Play();
                 }
 
@@ -262,7 +262,7 @@ public class MonsterBrain : MonoBehaviour
 
                 break;
             case MonsterState.DIEING:
-                audioSource.clip = deathClips[(int)Mathf.Floor(Random.value * deathClips.Length)];
+                audioSource.clip = deathClips[Random.Range(0, deathClips.Length)];
                 audioSource.Play();
 
                 nav.enabled = false;
@@ -333,6 +333,9 @@ public class MonsterBrain : MonoBehaviour
 
     void Update()
     {
+        // A dying monster neither looks for the player nor changes state until it is returned.
+        if (myState == MonsterState.DIEING) return;
+
         // Recomputed every frame because the active camera rig can change; with no rig the monster
         // drops back to WAITING.
         player = MainController.instance.GetActiveCameraRig () != null ? player = MainController.instance.GetActiveCameraRig ().transform : null;
@@ -450,7 +453,7 @@ public class MonsterBrain : MonoBehaviour
             waitingSoundTimer += Time.deltaTime;
             if (waitingSoundTimer > waiting_nextSoundDelay)
             {
-                audioSource.clip = idleClips[(int)Mathf.Floor(Random.value*idleClips.Length)];
+                audioSource.clip = idleClips[Random.Range(0, idleClips.Length)];
                 audioSource.Play();
                 waitingSoundTimer = 0;
                 // The next idle sound comes after a random 5 to 10 seconds.

@@ -41,14 +41,19 @@ public class Portal : MonoBehaviour {
 		
 		_projector.material.SetTexture("_ShadowTex", texture);
 		
-		// The eye position is read once at start from eye 0 of the SteamVR rig. It is an offset
-		// and does not follow the head.
+		// Eye 0 of the SteamVR rig gives the eye's offset from the head; Update turns it into the
+		// eye's world position every frame, so it follows the head.
 		eyePos = SteamVR.instance.eyes[0].pos;
+	}
+	
+	void OnDestroy () {
+		Destroy(texture);
 	}
 	
 	void Update () {
 		_camera.targetTexture = texture;
 		_camera.fieldOfView = Camera.main.fieldOfView;
+		eyePos = Camera.main.transform.TransformPoint(SteamVR.instance.eyes[0].pos);
 		
 		playerOffset = screen.position-eyePos;
 		

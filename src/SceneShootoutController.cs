@@ -39,8 +39,10 @@ public class SceneShootoutController : MonoBehaviour, ISceneController
 
 	public void Init() {
 		isPlaying = false;
-		// Detection is shared through this PlayerPrefs flag, so each round starts with it cleared.
+		// Detection is shared through this PlayerPrefs flag, so each round starts with it cleared,
+		// along with the flags it was relayed to.
 		PlayerPrefs.SetInt("playerSpotted", 0);
+		playerSpotted = false;
 
 		// Spawn reschedules itself under the "spawn" id; killing that id ends the loop.
 		DOTween.Kill("spawn");
@@ -50,8 +52,12 @@ public class SceneShootoutController : MonoBehaviour, ISceneController
 
 		foreach (MonsterSpawner spawner in spawners) {
 			spawner.autoSpawn = false;
+			spawner.playerSpotted = false;
 			spawner.DOKill (false);
 			spawner.Cleanup ();
+			// Fresh monsters, since pooled ones keep the spotted flags they were told.
+			spawner.Stop ();
+			spawner.Init ();
 		}
 	}
 
@@ -139,7 +145,7 @@ public class SceneShootoutController : MonoBehaviour, ISceneController
 
 	MonsterSpawner randomSpawner { 
 		get {
-			return spawners [(int)Mathf.Floor (UnityEngine.Random.value * spawners.Length)];
+			return spawners [UnityEngine.Random.Range (0, spawners.Length)];
 		}
 	}
 

@@ -44,6 +44,10 @@ public class TargetSensor : MonoBehaviour
 
 	private void OnTriggerExit( Collider other )
 	{
+		if( other.gameObject.tag != "Player" )
+		{
+			return;
+		}
 		// Exits within 1.5 s of entering are ignored, so a quick pass does not hide targets that
 		// are still popping up.
 		if( Time.timeSinceLevelLoad - this._triggerEnterTime < 1.5f )

@@ -43,8 +43,10 @@ using DG.Tweening;
 		{
 			_requestedState = ViewState.IS_HIDDEN;
 			// Only the last request counts. An earlier Show that is still running will turn into a
-			// Hide when it completes.
-			if(_viewState == ViewState.IN_TRANSITION || _viewState == ViewState.IS_HIDDEN) { return;}
+			// Hide when it completes. Already hidden, the hide completes at once, loading a requested
+			// scene.
+			if(_viewState == ViewState.IN_TRANSITION) { return;}
+			if(_viewState == ViewState.IS_HIDDEN) { OnHideComplete(); return;}
 			_viewState = ViewState.IN_TRANSITION;
 			View[] views = ((View[])base.GetComponentsInChildren<View>());
 			float totalTimeOut = 0;
@@ -60,7 +62,7 @@ using DG.Tweening;
 			}
 			// Without animation the wait is zero and completion is still called through a delayed
 			// call, not at once.
-			DOVirtual.DelayedCall(totalTimeOut, OnHideComplete);
+			DOVirtual.DelayedCall(totalTimeOut, OnHideComplete).SetTarget(this);
 		}
 		
 		public void Show(bool animate = true)
@@ -90,7 +92,7 @@ using DG.Tweening;
 					view.Show();
 				}
 			}
-			DOVirtual.DelayedCall(totalTimeOut, ShowComplete);
+			DOVirtual.DelayedCall(totalTimeOut, ShowComplete).SetTarget(this);
 		}
 		
 		private void ShowComplete()
@@ -126,7 +128,7 @@ using DG.Tweening;
 		}
 		
 		/// <summary>
-		/// Rewinds only when the view is not hidden, then marks it hidden without calling any
+		/// Rewinds only when the view is not hidden, then marks it hidden and drops any pending
 		/// completion.
 		/// </summary>
 		public void Reset()
@@ -147,5 +149,6 @@ using DG.Tweening;
 				}
 			}
 			_viewState = ViewState.IS_HIDDEN;
+			this.DOKill();
 		}
 	}

@@ -57,8 +57,8 @@ public class WaypointSystem : MonoBehaviour
 	}
 
 	/// <summary>
-	/// Picks a random waypoint that differs from current; with a target it must also be closer to
-	/// the target and within maxDist of current.
+	/// Picks a random child waypoint that differs from current; with a target it must also be closer
+	/// to the target and within maxDist of current. Returns current if no pick passes.
 	/// </summary>
 	public Transform GetNext( Transform current, Transform target = null, float maxDist = 1000f )
 	{
@@ -72,11 +72,11 @@ public class WaypointSystem : MonoBehaviour
 			oldTargetDist = Vector3.Distance( current.position, target.position );
 		}
 
-		// Loops until a pick passes; it never ends if no waypoint meets the rules, or if there is
-		// only one.
-		while( next == current )
+		// Loops until a pick passes, for at most ten picks per waypoint, so it ends when no
+		// waypoint meets the rules, or when there is only one.
+		for( int picks = 0; next == current && picks < waypoints.Length * 10; picks++ )
 		{
-			next = waypoints[ ( int )Mathf.Floor( UnityEngine.Random.value * waypoints.Length ) ];
+			next = waypoints[ UnityEngine.Random.Range( 1, waypoints.Length ) ];
 			if( target != null )
 			{
 				targetDist = Vector3.Distance( next.position, target.position );

@@ -169,8 +169,9 @@ public class WriteScore : MonoBehaviour
         if (scores[10].score > scores[9].score) {
             ManualSort();
         }
-        // IndexOf compares references, so this finds the new entry wherever the sort moved it.
-        if (Array.IndexOf(scores, scoreStuff) < 11) {
+        // IndexOf compares references, so this finds the new entry wherever the sort moved it; in
+        // slot 10 it did not rank.
+        if (Array.IndexOf(scores, scoreStuff) < 10) {
             for (int i = 0; i < scores.Length; i++)
             {
                 // The new entry is the only one with an empty name unless someone saved an empty

@@ -133,6 +133,7 @@ public class GameJobTests
 		Play.Do("wait 1", "trigger", "wait 6");
 		Assert.Equal(LevelController.RigState.WORLD, Play.Levels.GetRigState());
 		Assert.Equal(2, Play.Levels.GetCurrentLevelIndex());
+		Assert.Equal(Play.Find("bridge").transform.position, Rig.position);
 		Assert.False(KnockedDown);
 		Assert.Equal(0, Play.Levels.GetCurrentLevelScore());
 	}
@@ -194,7 +195,10 @@ public class GameJobTests
 		Assert.Equal(Vector3.zero, target.localScale);
 		Play.Do("wait 4.5");
 		Assert.Equal(Vector3.one, target.localScale);
-		Play.Do("aim target1", "trigger", "wait 1.1", "aim target2", "trigger", "wait 1.1", "aim target3", "trigger", "wait 0.3");
+		// A hand leaving the sensor while the player stays hides nothing.
+		Play.Do("touch range", "wait 0.5");
+		Assert.Equal(Vector3.one, target.localScale);
+		Play.Do("touch sensor1", "aim target1", "trigger", "wait 1.1", "aim target2", "trigger", "wait 1.1", "aim target3", "trigger", "wait 0.3");
 		Assert.Equal(250 + 500 + 750, Play.Levels.GetCurrentLevelScore());
 		Assert.Contains("+750", Object.FindObjectsOfType<TextMesh>().Select(t => t.text));
 	}

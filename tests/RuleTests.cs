@@ -53,6 +53,8 @@ public class RuleTests
 		Assert.Equal(LevelController.RigState.BLACKBOX, Play.Levels.GetRigState());
 		Assert.Equal("GAME OVER_", MenuText("menuEnd"));
 		Assert.False(Play.Find("keyboardName").activeSelf);
+		Play.Get<WriteScore>("blackbox").ProcessScores(0);
+		Assert.False(Play.Find("keyboardName").activeSelf);
 		Assert.Equal(Rows(), File.ReadAllText(ScoreFile).Split("\r\n"));
 
 		// Play again reads the table saved before.
@@ -124,6 +126,17 @@ public class RuleTests
 		EngineHost.Run(1.2f);
 		Assert.True(audio.isPlaying);
 		Assert.Equal("1 0 0 0", mesh.text);
+		// A score set, or a new count, ends the count still running.
+		text.AnimateTo(5000);
+		EngineHost.Run(0.5f);
+		text.SetScore(7);
+		EngineHost.Run(1);
+		Assert.Equal("7", mesh.text);
+		text.AnimateTo(5000);
+		EngineHost.Run(0.5f);
+		text.AnimateTo(10, 0, 0.1f);
+		EngineHost.Run(1);
+		Assert.Equal("1 0", mesh.text);
 		Assert.Empty(EngineHost.loggedErrors);
 	}
 
@@ -160,6 +173,17 @@ public class RuleTests
 		Assert.Equal(1500, Play.Levels.GetCurrentLevelScore());
 		Play.Do("wait 3");
 		Assert.False(monster.activeSelf);
+		// Shot before it saw the player, a monster that turns to the player while dying stays dying.
+		var second = Play.Get<ObjectPool>("spawner3b").GetPooledObject();
+		second.transform.parent = null;
+		second.transform.position = new Vector3(0, 0, 8);
+		second.SetActive(true);
+		Play.Do("wait 0.1");
+		Object.Instantiate(bullet, second.transform.position + Vector3.up, Quaternion.identity);
+		Play.Do("wait 0.1");
+		second.transform.rotation = Quaternion.Euler(0, 180, 0);
+		Play.Do("wait 0.5");
+		Assert.True(second.GetComponent<Animator>().GetCurrentAnimatorStateInfo(0).IsName("die"));
 		Assert.Empty(EngineHost.loggedErrors);
 	}
 
@@ -209,6 +233,9 @@ public class RuleTests
 		route.SetActive(true);
 		Assert.Equal(new[] { 2, 3, 1 }, new[] { 1, 2, 3 }.Select(waypoints.GetNextIndex));
 		Assert.Same(route.transform.Find("w0"), waypoints.GetIndexed(1));
+		Assert.DoesNotContain(route.transform, Enumerable.Range(0, 20).Select(i => waypoints.GetNext(null)));
+		// Current is already the closest to the target: it stays.
+		Assert.Same(route.transform.Find("w1"), waypoints.GetNext(route.transform.Find("w1"), route.transform.Find("w1")));
 		Assert.Empty(EngineHost.loggedErrors);
 	}
 
@@ -221,5 +248,13 @@ public class RuleTests
 		// The hand still rests in the holster, so the guns are drawn again after the round stopped.
 		Play.Do("wait 10");
 		Assert.Empty(Object.FindObjectsOfType<MonsterBrain>());
+		// A replay starts unspotted, and a new sighting is relayed again.
+		Play.Do("trigger", "wait 9");
+		var monsters = Object.FindObjectsOfType<MonsterBrain>();
+		Assert.NotEmpty(monsters);
+		Assert.DoesNotContain(monsters, m => m.playerSpotted);
+		Assert.False(Play.Get<MonsterSpawner>("spawner3a").playerSpotted);
+		Play.Do("walk spot3", "wait 1");
+		Assert.True(Play.Get<MonsterSpawner>("spawner3a").playerSpotted);
 	}
 }

@@ -90,6 +90,7 @@ public class SmallSceneJobTests
 		var eye = Make("eye");
 		eye.tag = "MainCamera";
 		eye.AddComponent<Camera>().fieldOfView = 75;
+		eye.transform.position = new Vector3(0, 1.6f, 0);
 		eye.transform.rotation = Quaternion.Euler(20, 0, 0);
 		var exit = Make("exit").AddComponent<Portal>();
 		exit.transform.position = new Vector3(50, 0, 0);
@@ -110,7 +111,7 @@ public class SmallSceneJobTests
 		Assert.Equal(new[] { 1080, 1080, 24 }, new[] { texture.width, texture.height, texture.depth });
 		Assert.Same(texture, projector.material.GetTexture("_ShadowTex"));
 		Assert.Equal(75f, view.fieldOfView);
-		var eyePos = SteamVR.instance.eyes[0].pos;
+		var eyePos = eye.transform.TransformPoint(SteamVR.instance.eyes[0].pos);
 		Near(exit.transform.position - (screen.transform.position - eyePos), view.transform.position);
 		Assert.Equal(20, view.transform.eulerAngles.x, 2);
 		Near(eyePos, projector.transform.position);
@@ -164,6 +165,15 @@ public class SmallSceneJobTests
 		Assert.Equal("Next", SceneManager.GetActiveScene().name);
 		Assert.Null(Play.Find("views"));
 		Assert.NotNull(Play.Find("nextRoom"));
+		// Hidden from the start, a manager loads the scene at once.
+		var hidden = Make("hiddenViews").AddComponent<ViewManager>();
+		hidden.showOnStart = false;
+		hidden.gameObject.SetActive(true);
+		EngineHost.Step(0.02f);
+		EngineHost.RegisterScene("Last", () => new GameObject("lastRoom"));
+		hidden.LoadScene("Last");
+		EngineHost.Step(0.02f);
+		Assert.NotNull(Play.Find("lastRoom"));
 		Assert.Empty(EngineHost.loggedErrors);
 	}
 
