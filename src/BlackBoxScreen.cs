@@ -24,6 +24,7 @@ public class BlackBoxScreen : MonoBehaviour
 	void OnEnable()
 	{
 		_allowTap = false;
+		_tapped = false;
 		// Taps are ignored for delayAllowTap seconds after the screen appears, so a trigger still
 		// held from before does not act on it at once.
 		Invoke("AllowTap", delayAllowTap);
@@ -43,7 +44,7 @@ public class BlackBoxScreen : MonoBehaviour
 				if (controller1 != null && controller1.gameObject.activeSelf)
 				{
 					SteamVR_Controller.Device device = SteamVR_Controller.Input((int) controller1.index);
-					if (device.GetTouchDown(SteamVR_Controller.ButtonMask.Trigger))
+					if (!_tapped && device.GetTouchDown(SteamVR_Controller.ButtonMask.Trigger))
 					{
 						_tapped = true;
 						PlayerPulledTrigger(controller1);
@@ -53,7 +54,7 @@ public class BlackBoxScreen : MonoBehaviour
 				if (controller2 != null && controller2.gameObject.activeSelf)
 				{
 					SteamVR_Controller.Device device = SteamVR_Controller.Input((int) controller2.index);
-					if (device.GetTouchDown(SteamVR_Controller.ButtonMask.Trigger))
+					if (!_tapped && device.GetTouchDown(SteamVR_Controller.ButtonMask.Trigger))
 					{
 						_tapped = true;
 						PlayerPulledTrigger(controller2);

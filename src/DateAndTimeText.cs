@@ -12,7 +12,7 @@ public class DateAndTimeText : MonoBehaviour
 					+ System.DateTime.Now.Month + "/"
 					+ System.DateTime.Now.Year + " "
 					+ System.DateTime.Now.TimeOfDay.Hours + ":"
-					+ System.DateTime.Now.TimeOfDay.Minutes;
+					+ System.DateTime.Now.TimeOfDay.Minutes.ToString("00");
 
 		// Uppercased so the day abbreviation matches the rest of the label.
 		date = date.ToUpper();

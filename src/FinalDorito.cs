@@ -44,9 +44,8 @@ public class FinalDorito : Dorito {
     
         source.volume = 1.0f;
 
-        // Random index: Floor(value * Length) gives 0..Length-1, or Length if Random.value returns
-        // exactly 1.
-        source.PlayOneShot(crumbleClips[(int)Mathf.Floor(Random.value * crumbleClips.Length)]);
+        // Random index: the integer Range gives 0..Length-1.
+        source.PlayOneShot(crumbleClips[Random.Range(0, crumbleClips.Length)]);
 
         DoWhirlWind();
     }

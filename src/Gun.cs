@@ -93,7 +93,7 @@ public class Gun : MonoBehaviour {
 
 
     void ShootBullet() {
-        audioSource.clip = fireClips[(int)Mathf.Floor(Random.value * fireClips.Length)];
+        audioSource.clip = fireClips[Random.Range(0, fireClips.Length)];
         audioSource.Play();
 
         GameObject _bullet = Instantiate(bullet, tip.transform.position, tip.transform.rotation) as GameObject;

@@ -46,6 +46,11 @@ public class MainController : MonoBehaviour
             camera_vr.SetActive(false);
             cinema.SetActive(true);
         }
+
+        if (playbackType == PlayBackType.DEBUG)
+        {
+            camera_vr.SetActive(false);
+        }
         GetActiveCameraRig().SetActive(true);
     }
 

@@ -24,8 +24,8 @@ public class MenuItemClick : MonoBehaviour
 	private MenuGroup currentGroup;
 	
 	/// <summary>
-	/// Both controllers are polled each frame. If both are pulled in the same frame,
-	/// PlayerPulledTrigger runs twice.
+	/// Both controllers are polled each frame. If both are pulled in the same frame, only the first
+	/// pull is taken.
 	/// </summary>
 	void Update()
 	{
@@ -43,7 +43,7 @@ public class MenuItemClick : MonoBehaviour
             if (controller2 != null && controller2.gameObject.activeSelf)
             {
                 var d3 = SteamVR_Controller.Input((int)controller2.index);
-                if (d3.GetTouchDown(SteamVR_Controller.ButtonMask.Trigger))
+                if (!_tapped && d3.GetTouchDown(SteamVR_Controller.ButtonMask.Trigger))
                 {
                     _tapped = true;
                     PlayerPulledTrigger(controller2);

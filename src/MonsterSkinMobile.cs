@@ -9,6 +9,7 @@ public class MonsterSkinMobile : MonoBehaviour
 
 	public Material innerMaterial;
 	public Material skinMaterial;
+	Material deathMaterial;
 
 	// Use this for initialization
 	void Start ()
@@ -35,12 +36,13 @@ public class MonsterSkinMobile : MonoBehaviour
 	public void AnimateDeath()
 	{
 
-		// Assigning .material makes a per-renderer instance, so changing the cutoff does not touch
-		// other monsters sharing the asset.
-		bodyRenderer.material = innerMaterial;
+		// One copy of the inner material per monster, made at its first death and reused, so
+		// changing the cutoff does not touch other monsters sharing the asset.
+		if (deathMaterial == null) deathMaterial = new Material(innerMaterial);
+		bodyRenderer.material = deathMaterial;
 
-		bodyRenderer.material.DOFloat(0, "_Cutoff", 0);
-		bodyRenderer.material.DOFloat(1f, "_Cutoff", 2).SetDelay(0).SetEase(Ease.Linear);
+		deathMaterial.DOFloat(0, "_Cutoff", 0);
+		deathMaterial.DOFloat(1f, "_Cutoff", 2).SetDelay(0).SetEase(Ease.Linear);
 	}
 
 

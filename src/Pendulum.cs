@@ -29,7 +29,7 @@ public class Pendulum : MonoBehaviour {
 		body.localRotation = Quaternion.AngleAxis(-amplitude, Vector3.right);
 		body.DOLocalRotateQuaternion(Quaternion.AngleAxis(amplitude, Vector3.right), duration).
 					SetLoops(-1, LoopType.Yoyo).SetEase(Ease.InOutSine).SetDelay(delay);
-		DOVirtual.DelayedCall(delay, PlaySound);
+		DOVirtual.DelayedCall(delay, PlaySound).SetTarget(this);
 	}
 	
 	public void Bliep(){
@@ -50,6 +50,11 @@ public class Pendulum : MonoBehaviour {
 		}
 		audio.Play();
 		
-		DOVirtual.DelayedCall(duration, PlaySound);
+		DOVirtual.DelayedCall(duration, PlaySound).SetTarget(this);
+	}
+	
+	// Ends the self-rescheduling sound call with the pendulum.
+	void OnDestroy(){
+		DOTween.Kill(this);
 	}
 }

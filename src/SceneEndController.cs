@@ -26,6 +26,7 @@ public class SceneEndController : MonoBehaviour, ISceneController
 	{
 		dorito.Reset ();
 		rig.parent = rigParent;
+		this.DOKill ();
 		endPlatform.Reset ();
 	}
 
@@ -35,8 +36,9 @@ public class SceneEndController : MonoBehaviour, ISceneController
 		// cached in Start.
 		rig.parent = endPlatform.transform;
 		endPlatform.Move ();
-		// The bloom starts five seconds after the platform begins moving, not at once.
-		DOVirtual.DelayedCall (5f, DoBloom);
+		// The bloom starts five seconds after the platform begins moving, not at once, unless the
+		// level stops or restarts first.
+		DOVirtual.DelayedCall (5f, DoBloom).SetTarget (this);
 	}
 
 	void DoBloom() {
@@ -46,6 +48,7 @@ public class SceneEndController : MonoBehaviour, ISceneController
 	public void Stop ()
 	{
 		rig.parent = rigParent;
+		this.DOKill ();
 		MainController.instance.GetActiveCameraTransform ().gameObject.GetComponentInChildren<FacePunch> ().ResetBloom (0f);
 	}
 }

@@ -95,7 +95,7 @@ public class Targethit : MonoBehaviour
 			baseScale = this.transform.localScale;
 		}
 		this.transform.localScale = Vector3.zero;
-		this.transform.rotation = baseRot;
+		this.transform.localRotation = baseRot;
 		this.GetComponent<MeshCollider>().enabled = true;
 	}
 

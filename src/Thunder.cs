@@ -31,7 +31,7 @@ public class Thunder : MonoBehaviour
     void NextThunder() {
         float interval = minInterval + UnityEngine.Random.value * (maxInterval - minInterval);
         // Each strike schedules the next, so strikes keep coming every 5 to 10 s by default.
-        DOVirtual.DelayedCall( interval, ThunderStrike, false );
+        DOVirtual.DelayedCall( interval, ThunderStrike, false ).SetTarget( this );
     }
 
     void ThunderStrike() {
@@ -66,5 +66,10 @@ public class Thunder : MonoBehaviour
             }
         }
 
+    }
+
+    // Ends the self-rescheduling strikes with the light.
+    void OnDestroy () {
+        DOTween.Kill( this );
     }
 }

@@ -55,8 +55,8 @@ public class VivePlayerCollision : MonoBehaviour
 
 	void PlayHitSound( AudioClip[] soundList )
 	{
-		// Needs a non-empty hitSounds; Random.value below 1 keeps the index within range.
-		audio.PlayOneShot( soundList[ ( int )Mathf.Floor( UnityEngine.Random.value * soundList.Length ) ] );
+		// Needs a non-empty hitSounds; the integer Range excludes its maximum.
+		audio.PlayOneShot( soundList[ UnityEngine.Random.Range( 0, soundList.Length ) ] );
 	}
 
 	public void OnHitPunched( Vector3 otherPosition )

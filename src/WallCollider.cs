@@ -1,7 +1,7 @@
 using UnityEngine;
 
 /// <summary>
-/// Reports each contact with a Player-tagged collider to that object.
+/// Reports a collision with a Player-tagged collider to that object, once.
 /// </summary>
 public class WallCollider : MonoBehaviour
 {
@@ -16,9 +16,9 @@ public class WallCollider : MonoBehaviour
 		{
 			if( contact.otherCollider.tag == "Player" )
 			{
-				// One message per contact point, so one collision can call OnHitWall several
-				// times.
+				// One message per collision, at the first contact point with the player.
 				contact.otherCollider.gameObject.SendMessage( "OnHitWall", contact.point );
+				break;
 			}
 		}
 	}
