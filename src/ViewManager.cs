@@ -48,7 +48,7 @@ using DG.Tweening;
 			if(_viewState == ViewState.IN_TRANSITION) { return;}
 			if(_viewState == ViewState.IS_HIDDEN) { OnHideComplete(); return;}
 			_viewState = ViewState.IN_TRANSITION;
-			View[] views = ((View[])base.GetComponentsInChildren<View>());
+			View[] views = GetComponentsInChildren<View>();
 			float totalTimeOut = 0;
 			float childHideTime = 0;
 			if(views != null && animate)
@@ -80,15 +80,15 @@ using DG.Tweening;
 			_requestedState = ViewState.IS_SHOWN;
 			if(_viewState == ViewState.IN_TRANSITION || _viewState == ViewState.IS_SHOWN) { return;}
 			_viewState = ViewState.IN_TRANSITION;
-			View[] views = ((View[])base.GetComponentsInChildren<View>());
+			View[] views = GetComponentsInChildren<View>();
 			float totalTimeOut = 0;
-			float childHideTime = 0;
+			float childShowTime = 0;
 			if(views != null && animate)
 			{
 				foreach(View view in views)
 				{
-					childHideTime = view.showTime;
-					totalTimeOut = ((childHideTime > totalTimeOut) ? childHideTime : totalTimeOut);
+					childShowTime = view.showTime;
+					totalTimeOut = ((childShowTime > totalTimeOut) ? childShowTime : totalTimeOut);
 					view.Show();
 				}
 			}
@@ -140,7 +140,7 @@ using DG.Tweening;
 		
 		void Rewind()
 		{
-			View[] views = ((View[])base.GetComponentsInChildren<View>());
+			View[] views = GetComponentsInChildren<View>();
 			if(views != null)
 			{
 				foreach(View view in views)
