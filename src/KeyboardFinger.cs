@@ -30,27 +30,27 @@ public class KeyboardFinger : MonoBehaviour
 
     void OnTriggerEnter(Collider other)
     {
-        if (other.GetComponent<Collider>().tag == "Letter")
+        if (other.tag == "Letter")
         {
             // Entering a new key dims the old one first, so only one key is shown enlarged.
-            if (activeButton != null && activeButton.gameObject != other.GetComponent<Collider>().gameObject)
+            if (activeButton != null && activeButton.gameObject != other.gameObject)
             {
                 activeButton.DeactivateButton();
             }
-            other.GetComponent<Collider>().GetComponent<KeyboardButtonController>().ActivateButton();
-            activeButton = other.GetComponent<Collider>().GetComponent<KeyboardButtonController>();
+            other.GetComponent<KeyboardButtonController>().ActivateButton();
+            activeButton = other.GetComponent<KeyboardButtonController>();
             SteamVR_Controller.Input((int)trackedObj.index).TriggerHapticPulse(400);
         }
     }
 
     void OnTriggerExit(Collider other)
     {
-        if (other.GetComponent<Collider>().tag == "Letter")
+        if (other.tag == "Letter")
         {
-            other.GetComponent<Collider>().GetComponent<KeyboardButtonController>().DeactivateButton();
+            other.GetComponent<KeyboardButtonController>().DeactivateButton();
             // Leaving a key that is not the active one only dims that key and keeps the current
             // selection.
-            if (activeButton != null && other.GetComponent<Collider>().gameObject == activeButton.gameObject)
+            if (activeButton != null && other.gameObject == activeButton.gameObject)
             {
                 activeButton.DeactivateButton();
                 activeButton = null;

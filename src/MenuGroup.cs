@@ -52,7 +52,7 @@ public class MenuGroup : MonoBehaviour
             ShowKeyboard();
         }
 
-        menuClick.InitGroup (GetComponent<MenuGroup>(), reloadScene, clickDelay);
+        menuClick.InitGroup (this, reloadScene, clickDelay);
 	}
 
 	/// <summary>

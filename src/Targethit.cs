@@ -57,7 +57,7 @@ public class Targethit : MonoBehaviour
 			this.GetComponent<MeshCollider>().enabled = false;
 			transform.DOScale( Vector3.one * 0.8f, 1.0f ).SetEase( Ease.OutElastic );
 			// Requires the direct parent to hold the TargetSensor.
-			this.transform.parent.GetComponent<TargetSensor>().HandleTargetHit( this.GetComponent<Targethit>() );
+			this.transform.parent.GetComponent<TargetSensor>().HandleTargetHit( this );
 			// The final hit skips the hit color so the all-hit color from DoCoolDestroyThing is
 			// not overridden.
 			if( !this.transform.parent.GetComponent<TargetSensor>().GetAllTargetsHit() )
