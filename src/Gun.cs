@@ -86,7 +86,6 @@ public class Gun : MonoBehaviour {
         // resets it.
         if (vibrateTime < vibrateDuration) {
             vibrateTime += Time.deltaTime;
-            var device = SteamVR_Controller.Input((int)trackedObj.index);
             SteamVR_Controller.Input((int)trackedObj.index).TriggerHapticPulse((ushort)hapticPulseStr);
         }
     }

@@ -338,7 +338,7 @@ public class MonsterBrain : MonoBehaviour
 
         // Recomputed every frame because the active camera rig can change; with no rig the monster
         // drops back to WAITING.
-        player = MainController.instance.GetActiveCameraRig () != null ? player = MainController.instance.GetActiveCameraRig ().transform : null;
+        player = MainController.instance.GetActiveCameraRig () != null ? MainController.instance.GetActiveCameraRig ().transform : null;
 
         playerInSight = false;
 

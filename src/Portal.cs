@@ -67,10 +67,6 @@ public class Portal : MonoBehaviour {
 		camerarig.position = exitPortal.transform.position-playerOffset;
 		camerarig.rotation = playerAngle;
 		
-		var dist = Vector3.Distance( camerarig.position, exitPortal.transform.position );
-		
-		var pos = screen.position-playerOffset;
-		pos.y = eyePos.y;
 		projector.position = eyePos;
 		projector.rotation = playerAngle;
 	}

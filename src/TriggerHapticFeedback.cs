@@ -19,8 +19,7 @@ public class TriggerHapticFeedback : MonoBehaviour {
 	    // vibrateTime starts above the duration, so pulses run only for 0.15 s after DoVibrate.
 	    if (vibrateTime < vibrateDuration) {
             vibrateTime += Time.deltaTime;
-            var device = SteamVR_Controller.Input((int)trackedObj.index);
-            SteamVR_Controller.Input((int)trackedObj.index).TriggerHapticPulse(1000);
+            SteamVR_Controller.Input((int)trackedObj.index).TriggerHapticPulse((ushort)vibrationStrength);
         }
 	}
 
