@@ -79,7 +79,7 @@ public class FinalDorito : Dorito {
             chunk.parent = parent.transform;
             // With animationScale 3: 0.9-1.5, used both as a time and as the outward radius.
             float moveTime = Random.value * (0.2f * animationScale) + (0.3f*animationScale);
-            float angle = Random.value * 360 * Mathf.PI/180;
+            float angle = Random.value * 360 * Mathf.Deg2Rad;
             float moveX = Mathf.Sin(angle) * moveTime;
             float moveZ = Mathf.Cos(angle) * moveTime;
             

@@ -21,7 +21,7 @@ public class TargetSensorController : MonoBehaviour, ISceneController
 	void OnTargetHit( TargetSensor sensor, Targethit target )
 	{
 		// Each shot is worth more than the last: the third hit on one sensor gives 3 * 250 = 750.
-		LevelController.instance.AddPoints( sensor.numShot * 250, target.transform.position, target.transform.parent, string.Empty );
+		LevelController.instance.AddPoints( sensor.numShot * Targethit.POINTS, target.transform.position, target.transform.parent, string.Empty );
 	}
 
 	void Update()
