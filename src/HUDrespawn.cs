@@ -3,8 +3,8 @@ using DG.Tweening;
 
 public class HUDrespawn : MonoBehaviour {
 
-    public delegate void CountDownCompleteEnum();
-    public CountDownCompleteEnum OnCountDownComplete;
+    public delegate void CountDownCompleteDelegate();
+    public CountDownCompleteDelegate OnCountDownComplete;
 
     public TextMesh respawnTxt;
     public TextMesh countdownTxt;

@@ -9,18 +9,18 @@ public class MonsterSpawner : MonoBehaviour
     public bool autoSpawn;
     public float autoSpawnMinDelay;
     public float autoSpawnRandomAddedDelay;
-    private int myInstanceId;
+    private int spawnCallId;
     public bool playerSpotted = false;
 	
 	void Start ()
 	{
 	    // A random id tags this spawner's delayed calls so Stop can kill only its own; two
 	    // spawners might draw the same id.
-	    myInstanceId = Mathf.RoundToInt(Random.value*999999);
+	    spawnCallId = Mathf.RoundToInt(Random.value*999999);
 
 	    if (autoSpawn)
 	    {
-            DOVirtual.DelayedCall(autoSpawnMinDelay + Random.value * autoSpawnRandomAddedDelay, Spawn).SetId(myInstanceId);
+            DOVirtual.DelayedCall(autoSpawnMinDelay + Random.value * autoSpawnRandomAddedDelay, Spawn).SetId(spawnCallId);
 	    }
 	}
 
@@ -54,7 +54,7 @@ public class MonsterSpawner : MonoBehaviour
 
         if (autoSpawn)
         {
-            DOVirtual.DelayedCall(autoSpawnMinDelay + Random.value * autoSpawnRandomAddedDelay, Spawn).SetId(myInstanceId);
+            DOVirtual.DelayedCall(autoSpawnMinDelay + Random.value * autoSpawnRandomAddedDelay, Spawn).SetId(spawnCallId);
         }
     }
 
@@ -85,7 +85,7 @@ public class MonsterSpawner : MonoBehaviour
 
     public void Stop()
     {
-        DOTween.Kill(myInstanceId);
+        DOTween.Kill(spawnCallId);
         pool.Clear();
     }
 	

@@ -10,7 +10,7 @@ public class Targethit : MonoBehaviour
 	public delegate void TargetHitDelegate( Targethit target );
 
 	public const int POINTS = 250;
-	private Color32 redcolor = new Color32( 0, 225, 97, 255 );
+	private Color32 allHitColor = new Color32( 0, 225, 97, 255 );
 	public Color targetHitColor;
 	private Color baseColor;
 	private Color electricBaseColor;
@@ -111,9 +111,9 @@ public class Targethit : MonoBehaviour
 	/// </summary>
 	public void DoCoolDestroyThing()
 	{
-		GetComponent<Renderer>().materials[ 0 ].DOColor( redcolor, "_Color", 0.5f );
-		GetComponent<Renderer>().materials[ 1 ].DOColor( redcolor, "_TintColor", 0.5f );
-		GetComponent<Renderer>().materials[ 2 ].DOColor( redcolor, "_TintColor", 0.5f );
+		GetComponent<Renderer>().materials[ 0 ].DOColor( allHitColor, "_Color", 0.5f );
+		GetComponent<Renderer>().materials[ 1 ].DOColor( allHitColor, "_TintColor", 0.5f );
+		GetComponent<Renderer>().materials[ 2 ].DOColor( allHitColor, "_TintColor", 0.5f );
 	}
 
 	bool gotHit;

@@ -35,9 +35,9 @@ public class handScript : MonoBehaviour
 	public Vector3 gripRotOffset = Vector3.zero;
 	public SteamVR_TrackedObject trackedObj;
 
-	public void SetTyping( bool verdict )
+	public void SetTyping( bool typing )
 	{
-		animator.SetBool( "Typing", verdict );
+		animator.SetBool( "Typing", typing );
 	}
 
 	void Awake()
@@ -47,9 +47,9 @@ public class handScript : MonoBehaviour
 
 	void Update()
 	{
-		bool stateUp = false;
-		bool stateDown = false;
-		bool stateHold = false;
+		bool pressed = false;
+		bool released = false;
+		bool held = false;
 
 		// Input is read only for the VR playback type and an active tracked object.
 		if( trackedObj != null && trackedObj.gameObject.active && MainController.instance.playbackType == MainController.PlayBackType.VR )
@@ -57,17 +57,15 @@ public class handScript : MonoBehaviour
 			var device = SteamVR_Controller.Input( ( int )trackedObj.index );
 			if( device.GetTouchDown( SteamVR_Controller.ButtonMask.Trigger ) )
 			{
-				// stateUp means the trigger was just pressed and stateDown that it was just
-				// released.
-				stateUp = true;
+				pressed = true;
 			}
 			if( device.GetTouchUp( SteamVR_Controller.ButtonMask.Trigger ) )
 			{
-				stateDown = true;
+				released = true;
 			}
 			if( device.GetTouch( SteamVR_Controller.ButtonMask.Trigger ) )
 			{
-				stateHold = true;
+				held = true;
 			}
 		}
 
@@ -76,7 +74,7 @@ public class handScript : MonoBehaviour
 		animator.SetBool( "Extended", extended );
 
 		// A press fires the gun, makes a fist when reaching out, or points otherwise.
-		if( stateUp )
+		if( pressed )
 		{
 			if( holdingGun )
 			{
@@ -92,7 +90,7 @@ public class handScript : MonoBehaviour
 			}
 		}
 
-		if( stateDown )
+		if( released )
 		{
 			animator.SetBool( "PointOutBool", false );
 		}
