@@ -33,8 +33,8 @@ public class MenuItemClick : MonoBehaviour
         if (_allowTap)
         {
              if(controller1 != null && controller1.gameObject.activeSelf){
-                var d2 = SteamVR_Controller.Input((int) controller1.index);
-                if (d2.GetTouchDown(SteamVR_Controller.ButtonMask.Trigger))
+                var device = SteamVR_Controller.Input((int) controller1.index);
+                if (device.GetTouchDown(SteamVR_Controller.ButtonMask.Trigger))
                 {
                    _tapped = true;
                     PlayerPulledTrigger(controller1);
@@ -42,8 +42,8 @@ public class MenuItemClick : MonoBehaviour
             }
             if (controller2 != null && controller2.gameObject.activeSelf)
             {
-                var d3 = SteamVR_Controller.Input((int)controller2.index);
-                if (!_tapped && d3.GetTouchDown(SteamVR_Controller.ButtonMask.Trigger))
+                var device = SteamVR_Controller.Input((int)controller2.index);
+                if (!_tapped && device.GetTouchDown(SteamVR_Controller.ButtonMask.Trigger))
                 {
                     _tapped = true;
                     PlayerPulledTrigger(controller2);
@@ -53,18 +53,18 @@ public class MenuItemClick : MonoBehaviour
         else if(_allowSpeedTap)
 		{
 			if(controller1 != null && controller1.gameObject.activeSelf){
-                var d2 = SteamVR_Controller.Input((int) controller1.index);
+                var device = SteamVR_Controller.Input((int) controller1.index);
                 // A speed tap leaves _allowSpeedTap set, so every pull in the next second shows
                 // the group fast again and queues another AllowTap.
-                if (d2.GetTouchDown(SteamVR_Controller.ButtonMask.Trigger)){
+                if (device.GetTouchDown(SteamVR_Controller.ButtonMask.Trigger)){
                    Invoke("AllowTap", 1f);
 						currentGroup.ShowFast();
                 }
             }
             if (controller2 != null && controller2.gameObject.activeSelf)
             {
-                var d3 = SteamVR_Controller.Input((int)controller2.index);
-                if (d3.GetTouchDown(SteamVR_Controller.ButtonMask.Trigger)){
+                var device = SteamVR_Controller.Input((int)controller2.index);
+                if (device.GetTouchDown(SteamVR_Controller.ButtonMask.Trigger)){
                    Invoke("AllowTap", 1f);
 						currentGroup.ShowFast();
               }
@@ -73,23 +73,23 @@ public class MenuItemClick : MonoBehaviour
 	}
 	
 	/// <summary>
-	/// d is the delay before a full tap is accepted. With d of zero or less, nothing schedules
-	/// AllowTap or AllowSpeedTap, so taps stay off.
+	/// delay is the time before a full tap is accepted. With a delay of zero or less, nothing
+	/// schedules AllowTap or AllowSpeedTap, so taps stay off.
 	/// </summary>
-	public void InitGroup(MenuGroup newGroup, bool r, float d)
+	public void InitGroup(MenuGroup newGroup, bool reload, float delay)
 	{
-		delayAllowTap = d;
-		reloadScene = r;
+		delayAllowTap = delay;
+		reloadScene = reload;
 		currentGroup = newGroup;
 		_tapped = false;
 		// A new group drops what the previous one still had pending or allowed.
 		CancelInvoke();
 		_allowTap = false;
 		_allowSpeedTap = false;
-		if(d > 0)
+		if(delay > 0)
 		{
 			Invoke("AllowTap", delayAllowTap);
-			// The speed tap opens 3.5 seconds after init. If d is under 3.5, the full tap is
+			// The speed tap opens 3.5 seconds after init. If delay is under 3.5, the full tap is
 			// already allowed and takes priority in Update.
 			Invoke("AllowSpeedTap", 3.5f);
 		}
@@ -114,9 +114,9 @@ public class MenuItemClick : MonoBehaviour
 		_allowTap = false;
 		_allowSpeedTap = false;
 		
-		var d2 = SteamVR_Controller.Input((int)obj.index);
+		var device = SteamVR_Controller.Input((int)obj.index);
         // Haptic feedback
-        d2.TriggerHapticPulse(500, Valve.VR.EVRButtonId.k_EButton_SteamVR_Touchpad);
+        device.TriggerHapticPulse(500, Valve.VR.EVRButtonId.k_EButton_SteamVR_Touchpad);
 
         currentGroup.Hide();
 

@@ -11,8 +11,8 @@ using System.Collections.Generic;
 /// </summary>
 public class WriteScore : MonoBehaviour
 {
-    private string n = "EMPTY_"; //playerName
-    private int s; //score
+    private string emptyName = "EMPTY_";
+    private int emptyScore;
     private string filepath;
     public GameObject highscoreNamesGroup;
     TextMesh[] highscoreNames;
@@ -45,8 +45,8 @@ public class WriteScore : MonoBehaviour
         if (!File.Exists(filepath))
         {
             File.Create(filepath).Dispose();
-            // A new file is seeded with ten rows of the default name and the field s, which is
-            // never assigned and so stays 0.
+            // A new file is seeded with ten rows of the default name and the field emptyScore, which
+            // is never assigned and so stays 0.
             FillEmptyList();
         }
         else
@@ -127,8 +127,8 @@ public class WriteScore : MonoBehaviour
     {
         File.WriteAllText(filepath, string.Empty);
         HighscoreEntry scoreStuffEmpty = new HighscoreEntry();
-        scoreStuffEmpty.score = s;
-        scoreStuffEmpty.playerName = n;
+        scoreStuffEmpty.score = emptyScore;
+        scoreStuffEmpty.playerName = emptyName;
         for (int i = 0; i < 10; i++) {
             // PadLeft(10) gives the fixed 10-digit field that ReadScoreFile cuts with Substring(0,
             // 10); for example, 42 is written as "0000000042".
