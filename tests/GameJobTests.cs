@@ -53,7 +53,7 @@ public class GameJobTests
 	}
 
 	[Fact]
-	public void J01_StartFollowsPlaybackType()
+	public void StartFollowsPlaybackType()
 	{
 		Play.Start(MainController.PlayBackType.VR);
 		Assert.True(Play.Find("levelControl").activeSelf);
@@ -69,7 +69,7 @@ public class GameJobTests
 	}
 
 	[Fact]
-	public void J02_StartMenuCountdownPlaysFirstLevel()
+	public void StartMenuCountdownPlaysFirstLevel()
 	{
 		Play.Start();
 		Play.Do("wait 2");
@@ -89,7 +89,7 @@ public class GameJobTests
 	}
 
 	[Fact]
-	public void J03_ChipsEndLevelsInOrderAndTheLastEndsInTheBlackBox()
+	public void ChipsEndLevelsInOrderAndTheLastEndsInTheBlackBox()
 	{
 		Play.IntoFirstLevel();
 		for (int i = 0; i < 5; i++)
@@ -105,7 +105,7 @@ public class GameJobTests
 	}
 
 	[Fact]
-	public void J04_PointsShowLabelsAndAddUpToTotals()
+	public void PointsShowLabelsAndAddUpToTotals()
 	{
 		Play.ToLevel(1);
 		Play.Do("wait 4.5", "aim target1", "trigger", "wait 0.3");
@@ -120,7 +120,7 @@ public class GameJobTests
 	}
 
 	[Fact]
-	public void J05_DeathShowsDeadMenuAndReplayRestartsTheLevel()
+	public void DeathShowsDeadMenuAndReplayRestartsTheLevel()
 	{
 		Play.ToLevel(2);
 		Play.Do("walk pendulum1", "wait 0.1");
@@ -139,7 +139,7 @@ public class GameJobTests
 	}
 
 	[Fact]
-	public void J06_RankingScoreIsTypedSavedAndPlayAgainReloads()
+	public void RankingScoreIsTypedSavedAndPlayAgainReloads()
 	{
 		EndWith250();
 		var levels = Play.Levels;
@@ -156,7 +156,7 @@ public class GameJobTests
 	}
 
 	[Fact]
-	public void J07_BestScoreCountsUpOnTheStartMenu()
+	public void BestScoreCountsUpOnTheStartMenu()
 	{
 		EndWith250();
 		Play.Do("touch Key_ENTER", "wait 0.1", "trigger", "wait 3.5", "trigger", "wait 1");
@@ -166,7 +166,7 @@ public class GameJobTests
 	}
 
 	[Fact]
-	public void J09_GunsDrawFireRechargeAndLeaveSparks()
+	public void GunsDrawFireRechargeAndLeaveSparks()
 	{
 		Play.ToLevel(2);
 		var gun = Play.Find("gun_right").transform;
@@ -188,7 +188,7 @@ public class GameJobTests
 	}
 
 	[Fact]
-	public void J10_TargetsPopUpNearAndScoreByHitNumber()
+	public void TargetsPopUpNearAndScoreByHitNumber()
 	{
 		Play.ToLevel(1);
 		var target = Play.Find("target3").transform;
@@ -204,7 +204,7 @@ public class GameJobTests
 	}
 
 	[Fact]
-	public void J11_MonstersSpawnChargePunchAndDieToBullets()
+	public void MonstersSpawnChargePunchAndDieToBullets()
 	{
 		Play.ToLevel(4);
 		Play.Do("touch Holster", "walk sensor4", "wait 0.1");
@@ -224,7 +224,7 @@ public class GameJobTests
 	}
 
 	[Fact]
-	public void J12_ShootoutSpawnsOnceGunsAreDrawnForOneRound()
+	public void ShootoutSpawnsOnceGunsAreDrawnForOneRound()
 	{
 		Play.ToLevel(3);
 		Assert.Equal("shootout", Play.Get<AudioSource>("shootoutMusic").clip.name);
@@ -242,7 +242,7 @@ public class GameJobTests
 	}
 
 	[Fact]
-	public void J13_PlatformRidesThePathAndTheEndRisesIntoBloom()
+	public void PlatformRidesThePathAndTheEndRisesIntoBloom()
 	{
 		Play.ToLevel(1);
 		Play.Do("wait 2");
@@ -261,7 +261,7 @@ public class GameJobTests
 	}
 
 	[Fact]
-	public void J14_HazardsKnockDownOnlyWhilePlaying()
+	public void HazardsKnockDownOnlyWhilePlaying()
 	{
 		Play.IntoFirstLevel();
 		Assert.InRange(Play.Get<Bloom>("eye").bloomIntensity, 15f, 20f);
@@ -276,7 +276,7 @@ public class GameJobTests
 	}
 
 	[Fact]
-	public void J17_HandPosesDebugHandsAndLevelStepping()
+	public void HandPosesDebugHandsAndLevelStepping()
 	{
 		Play.Start(MainController.PlayBackType.VR, true);
 		Play.Do("wait 2", "trigger", "wait 6");
@@ -305,7 +305,7 @@ public class GameJobTests
 	}
 
 	[Fact]
-	public void J19_EscapeQuits()
+	public void EscapeQuits()
 	{
 		Play.Start();
 		Play.Do("wait 0.1");

@@ -24,7 +24,7 @@ public class SmallSceneJobTests
 	}
 
 	[Fact]
-	public void J8_BlackBoxScreenTapStartsCountdownOrReloads()
+	public void BlackBoxScreenTapStartsCountdownOrReloads()
 	{
 		foreach (var tap in new[] { BlackBoxScreen.TapType.RELOADGAME, BlackBoxScreen.TapType.SWITCHBLACKBOX })
 		{
@@ -59,7 +59,7 @@ public class SmallSceneJobTests
 	}
 
 	[Fact]
-	public void J15_ThunderGiantMonsterAndPortal()
+	public void ThunderGiantMonsterAndPortal()
 	{
 		Play.Fresh();
 		var thunder = Make("thunder");
@@ -119,7 +119,7 @@ public class SmallSceneJobTests
 	}
 
 	[Fact]
-	public void J16_TypingDateAndViews()
+	public void TypingDateAndViews()
 	{
 		Play.Fresh();
 		var views = Make("views");
@@ -178,7 +178,7 @@ public class SmallSceneJobTests
 	}
 
 	[Fact]
-	public void J18_ControllerTestTools()
+	public void ControllerTestTools()
 	{
 		Play.Fresh();
 		var rig = Make("rig");
